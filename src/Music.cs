@@ -47,6 +47,7 @@ public class Music : MonoBehaviour
 
     public void 点击按钮()
     {
+        按钮播放.PlayOneShot(按钮);
     }
 
     /// <summary>

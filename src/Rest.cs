@@ -640,6 +640,7 @@ public class Rest : Fun
                 单例<Data>.Instance.岛屿列表[g.精英军.处于岛屿].队伍.Remove(g.精英军);
                 单例<Data>.Instance.岛屿列表[g.中岛[随机数]].精英军 = g.精英军;
                 单例<Data>.Instance.岛屿列表[g.中岛[随机数]].队伍.Add(g.精英军);
+                g.精英军.处于岛屿 = g.中岛[随机数];
 
             }
 
