@@ -111,17 +111,16 @@ namespace UnityEngine.UI
         }
     }
 
-    // value stays within minValue..maxValue; a change fires onValueChanged.
+    // value stays within minValue..maxValue.
     public class Slider : Selectable
     {
         [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
-        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
         public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public float value
         {
             get => m_Value;
-            set { var v = Mathf.Clamp(value, m_MinValue, m_MaxValue); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); }
+            set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue);
         }
     }
 }
