@@ -74,6 +74,7 @@ public class Deal:Fun{
             }
             单例<Data>.Instance.玩家.星币-=价格;
             游戏脚本.更新星币(游戏脚本.星币);
+            游戏脚本.更新钻石(游戏脚本.钻石);
             交易框.gameObject.SetActive(false);
         }else{
             if(交易类型==0){
@@ -85,6 +86,7 @@ public class Deal:Fun{
             }
             单例<Data>.Instance.玩家.星币+=价格;
             游戏脚本.更新星币(游戏脚本.星币);
+            游戏脚本.更新钻石(游戏脚本.钻石);
             交易框.gameObject.SetActive(false);
         }
         

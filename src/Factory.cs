@@ -132,7 +132,7 @@ public class Factory : Fun {
             if (null != 单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂) {
                 收缴文字.GetComponent<Text>().text += string.Format("您在{0}的{1}产业因退出该国家而被该国家收缴.", 
                     gj.岛屿[i], 单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂.名称);
-                // Unlike 岛屿工厂收缴, this leaves the factory in 玩家.工厂 and its 岛屿 set.
+                单例<Data>.Instance.玩家.工厂.Remove(单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂);
                 单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂 = null;
                 con++;
             }

@@ -426,16 +426,16 @@ public class Fun : MonoBehaviour
         };
         int 贡献 = 单例<Data>.Instance.玩家.贡献;
         int 官职 = 0;
-        // Contribution thresholds map to ranks 0 to 5. Example: 750 gives rank 3 and a salary of
+        // Contribution thresholds map to ranks 0 to 6. Example: 750 gives rank 3 and a salary of
         // 500. Below 10, the salary is -20.
         if (贡献 < 10) { 官职 = 0; }
         else if(贡献 < 100) { 官职 = 1; }
         else if (贡献 < 500) { 官职 = 2; }
         else if (贡献 < 2000) { 官职 = 3; }
         else if (贡献 < 4000) { 官职 = 4; }
-        else { 官职 = 5; }
+        else if (贡献 < 10000) { 官职 = 5; }
+        else { 官职 = 6; }
         单例<Data>.Instance.玩家.官职 = 官职;
-        // The rank never exceeds 5 here, so the last entry of 官职工资 is never selected.
         单例<Data>.Instance.玩家.工资 = 官职工资[官职];
     }
 

@@ -43,6 +43,8 @@ public class Music : MonoBehaviour
 
             音效 = 1;
         }
+        背景播放.volume = 音乐;
+        按钮播放.volume = 音效;
     }
 
     public void 点击按钮()

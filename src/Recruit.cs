@@ -18,6 +18,7 @@ public class Recruit : Fun
 
     List<小人> 招募小人列表;
 
+    int 招募总价;
 
     public Rest rest;
 
@@ -36,8 +37,17 @@ public class Recruit : Fun
     /// </summary>
     public void 打开招募面板(岛屿 dy)
     {
-        // Any selection from an earlier opening is dropped before the panel is shown again.
+        // Any selection from an earlier opening is dropped before the panel is shown again, with
+        // its total, cost text, row marks and hire button.
         招募小人列表.Clear();
+        招募总价 = 0;
+        招募面板.Find("面板/内容/花费/1").GetComponent<Text>().text = "0";
+        招募面板.Find("面板/内容/按钮/1").GetComponent<Button>().interactable = false;
+        Transform 招募内容 = 招募面板.Find("面板/内容/招募列表/招募蒙版/招募内容");
+        for (int i = 0; i < 招募内容.childCount; i++)
+        {
+            招募内容.GetChild(i).Find("选中").gameObject.SetActive(false);
+        }
 
         // New fighters are generated only when the refresh flag is set; otherwise the rows built
         // last time are shown again.
@@ -114,7 +124,7 @@ public class Recruit : Fun
 
         生成小人(小人列表, 数量, dy);
         //计算招募总价
-        int 招募总价 = 0;
+        招募总价 = 0;
 
         清空子元素(招募内容);
 

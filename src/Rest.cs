@@ -162,8 +162,6 @@ public class Rest : Fun
 
     void 触发随机事件()
     {
-        // Old buttons are cleared first, so the shared panel only holds this event's choices.
-        清空子元素(公共面板.transform.Find("面板/内容/按钮"));
         // Events only fire with at least five members in the carried team, so picking a random
         // member inside the handlers has someone to hit.
         if (单例<Data>.Instance.玩家.携带小队.Count >= 5) 
@@ -174,6 +172,8 @@ public class Rest : Fun
                 // The index runs 0 to 4, one for each entry in the text array. The handlers below
                 // branch on the same index.
                 int 随机数 = UnityEngine.Random.Range(0, 5);
+                // Old buttons are cleared only when a new event is put on the shared panel.
+                清空子元素(公共面板.transform.Find("面板/内容/按钮"));
                 公共面板.transform.Find("面板/内容/Text").GetComponent<Text>().text = arrText[随机数];
                 {
                     GameObject b = Instantiate(游戏脚本.蓝色按钮, 公共面板.transform.Find("面板/内容/按钮"));
@@ -227,6 +227,7 @@ public class Rest : Fun
                 // The bandit group has 1 to 5 members, because the upper bound of Random.Range for
                 // integers is exclusive.
                 队伍 小偷 = 生成队伍(null, "山贼", UnityEngine.Random.Range(1, 6), false, 6);
+                清空子元素(公共面板.transform.Find("面板/内容/按钮"));
                 公共面板.transform.Find("面板/内容/Text").GetComponent<Text>().text = "打劫嘿嘿嘿嘿嘿嘿,把钱拿出来!";
                 {
                     GameObject b = Instantiate(游戏脚本.黄色按钮, 公共面板.transform.Find("面板/内容/按钮"));

@@ -109,6 +109,7 @@ public class 国家Tests : Harness
         Assert.Equal(-30, 国(0).关系);
         Assert.Equal((100, 0, 0), (数据.玩家.国家, 数据.玩家.贡献, 数据.玩家.工资));
         Assert.Null(本.工厂);
+        Assert.Equal(new[] { 外.工厂 }, 数据.玩家.工厂);
         Assert.Equal("客栈", 外.工厂.名称);
         Assert.True(显示(层 + "收缴产业"));
         Assert.Equal($"您在{本.坐标}的磨坊产业因退出该国家而被该国家收缴.", 文本(收缴));
@@ -292,8 +293,10 @@ public class 国家Tests : Harness
         Assert.Equal((686, 113), (玩.星币, 玩.矿石));
         交易("买钻石", "6", 1f, "6", "600");
         Assert.Equal((86, 6), (玩.星币, 玩.钻石));
+        Assert.Equal("6", 文本("游戏页面/顶栏/钻石"));
         交易("卖钻石", "6", 0.5f, "3", "150");
         Assert.Equal((236, 3), (玩.星币, 玩.钻石));
+        Assert.Equal("3", 文本("游戏页面/顶栏/钻石"));
 
         玩.星币 = 99;
         点击(层 + "交易/买钻石");
@@ -325,6 +328,7 @@ public class 国家Tests : Harness
     [InlineData(3999, 4, 1500)]
     [InlineData(4000, 5, 2500)]
     [InlineData(9999, 5, 2500)]
+    [InlineData(10000, 6, 5000)]
     public void 计算工资按贡献分档(int 贡献, int 官职, int 工资)
     {
         数据.玩家 = new 玩家 { 贡献 = 贡献 };

@@ -112,6 +112,17 @@ public class 岛屿Tests : Harness
     }
 
     [Fact]
+    public void 随机事件_当天第二次掷骰落空_事件面板留着按钮()
+    {
+        新游戏(0, 3);
+        种子(() => R(100) < 30 && R(100) <= 25 && R(5) == 2 && R(100) <= 30 && R(100) > 25 && R(100) > 4);
+        点击(休);
+        Assert.Equal("神秘人送你钱。", 文本(事件 + "Text"));
+        Assert.Equal(new[] { "确定" }, 字(事件 + "按钮"));
+        Assert.Contains("一天过去了!", 字("休息页面/提示"));
+    }
+
+    [Fact]
     public void 打劫_老实交钱与全军出击后战败()
     {
         新游戏(0, 3);
@@ -182,7 +193,7 @@ public class 岛屿Tests : Harness
     }
 
     [Fact]
-    public void 招募_人数随岛屿类型_未刷新时保留上次候选()
+    public void 招募_人数随岛屿类型_未刷新时保留上次候选_取消的选择不再计价()
     {
         新游戏();
         var 页 = 找("游戏页面").GetComponent<GamePage>();
@@ -199,6 +210,16 @@ public class 岛屿Tests : Harness
         点击(交互 + "/蓝色按钮(Clone)");
         Assert.Equal(上次, 子(内容));
         Assert.True(显示(弹 + "招募小人"));
+        点击(内容 + "/小人(Clone)#1/点击");
+        点击(招募 + "按钮/0");
+        点击(交互 + "/蓝色按钮(Clone)");
+        Assert.Equal("0", 文本(招募 + "花费/1"));
+        Assert.False(显示(内容 + "/小人(Clone)#1/选中"));
+        Assert.False(可点(招募 + "按钮/1"));
+        点击(内容 + "/小人(Clone)#1/点击");
+        点击(招募 + "按钮/1");
+        Assert.Equal(3, P.携带小队.Count);
+        Assert.Equal(1000 - P.携带小队[2].小人价格, P.星币);
     }
 
     [Fact]

@@ -258,6 +258,8 @@ public class 首页Tests : Harness
         Host.Reset();
         SceneManager.LoadScene("Main");
         Host.RunSeconds(TextConsole.Settle);
+        Assert.Equal(0.25f, 找("背景播放").GetComponent<AudioSource>().volume);
+        Assert.Equal(0.75f, 找("按钮播放").GetComponent<AudioSource>().volume);
         点击("首页/设置");
         Assert.Equal(0.25f, 找(声 + "音乐/Scrollbar").GetComponent<Scrollbar>().value);
         Assert.Equal(0.75f, 找(声 + "音效/Scrollbar").GetComponent<Scrollbar>().value);
