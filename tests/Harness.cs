@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -41,6 +43,14 @@ public abstract class Harness : IDisposable
     protected static string 文本(string path) => 找(path).GetComponent<Text>().text;
 
     protected static bool 显示(string path) => 找(path).activeInHierarchy;
+
+    protected static bool 可点(string path) => 找(path).GetComponent<Button>().interactable;
+
+    protected static Transform[] 子(string path) => Enumerable.Range(0, 找(path).transform.childCount).Select(i => 找(path).transform.GetChild(i)).ToArray();
+
+    /// <summary>The text of each child's 子 node ("" for the child itself), in order.</summary>
+    protected static List<string> 子文本(string path, string 子) =>
+        Harness.子(path).Select(t => (子 == "" ? t : t.Find(子)).GetComponent<Text>().text).ToList();
 
     /// <summary>Clicks as the player does; fails the test when the control is refused or a script throws.</summary>
     protected string 点击(string path)

@@ -14,17 +14,8 @@ public class 国家Tests : Harness
     static 国家 国(int id) => 数据.国家列表[id];
     static 岛屿 岛(string 坐标) => 数据.岛屿列表[坐标];
     static string 行文(int k, string p) => 文本(行 + k + "/" + p);
-    static bool 可点(string p) => 找(p).GetComponent<Button>().interactable;
     static int 行数 => 找(行 + 1).transform.parent.childCount;
     static int 行号(int id) => 2 + 数据.国家.Where(g => g.id != 数据.玩家.国家).ToList().FindIndex(g => g.id == id);
-    static List<string> 子文本(string p, string 子)
-    {
-        var t = 找(p).transform;
-        var 文 = new List<string>();
-        for (int i = 0; i < t.childCount; i++)
-            if ((子 == "" ? t.GetChild(i) : t.GetChild(i).Find(子)) is Transform c && c) 文.Add(c.GetComponent<Text>().text);
-        return 文;
-    }
 
     static 战争 开战(国家 攻, 岛屿 d, int 天 = 1, int 胜率 = 0)
     {
@@ -213,8 +204,9 @@ public class 国家Tests : Harness
         点击(层 + "开厂/面板/关闭");
         点击("游戏页面/底栏/休息");
         const string 账 = "休息页面/账单/面板/内容/账单/账单/账单";
-        int j = 子文本(账, "0").IndexOf(d.坐标 + 名[i]);
-        Assert.Equal("<color=#3cff53>+300星币</color>", 子文本(账, "1")[j]);
+        var 行 = 子(账).Where(t => t.Find("1")).ToList();
+        int j = 行.FindIndex(t => t.Find("0").GetComponent<Text>().text == d.坐标 + 名[i]);
+        Assert.Equal("<color=#3cff53>+300星币</color>", 行[j].Find("1").GetComponent<Text>().text);
 
         int 前 = 数据.玩家.星币;
         点击("游戏页面/底栏/工厂");

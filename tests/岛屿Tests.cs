@@ -15,9 +15,7 @@ public class 岛屿Tests : Harness
     static 玩家 P => 数据.玩家;
     static 岛屿 当前岛 => 数据.岛屿列表[P.所处岛屿];
     static int R(int n) => Random.Range(0, n);
-    static Transform[] 子(string path) => Enumerable.Range(0, 找(path).transform.childCount).Select(i => 找(path).transform.GetChild(i)).ToArray();
-    static string[] 字(string path) => 子(path).Select(t => t.Find("Text").GetComponent<Text>().text).ToArray();
-    static bool 可点(string path) => 找(path).GetComponent<Button>().interactable;
+    static List<string> 字(string path) => 子文本(path, "Text");
 
     // Seeds Random so that the rolls the code makes next satisfy 条件.
     static void 种子(Func<bool> 条件)

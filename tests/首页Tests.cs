@@ -36,15 +36,9 @@ public class 首页Tests : Harness
         return $"{n.InnerText} {n.Attributes["dj"].Value} {n.Attributes["pf"].Value} {n.Attributes["bs"].Value}";
     }
 
-    static string[] 右侧(int k) =>
-        Enumerable.Range(0, 找(槽(k, "存档右侧")).transform.childCount)
-            .Select(i => 找(槽(k, "存档右侧")).transform.GetChild(i).Find("Text").GetComponent<Text>().text).ToArray();
+    static List<string> 右侧(int k) => 子文本(槽(k, "存档右侧"), "Text");
 
-    static List<string> 岛屿按钮()
-    {
-        var t = 找("游戏页面/岛屿页面/交互按钮").transform;
-        return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).Find("Text").GetComponent<Text>().text).ToList();
-    }
+    static List<string> 岛屿按钮() => 子文本("游戏页面/岛屿页面/交互按钮", "Text");
 
     void 保存并返回()
     {
