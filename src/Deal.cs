@@ -37,8 +37,8 @@ public class Deal:Fun{
             最大值=交易类型==0?单例<Data>.Instance.玩家.食物:交易类型==1?单例<Data>.Instance.玩家.矿石:单例<Data>.Instance.玩家.钻石;
         }
         交易框.gameObject.SetActive(true);
-        // With a maximum of 0 or 1 the bar is locked at 0, so nothing can be traded.
-        滚动条.interactable=最大值>1;
+        // With a maximum of 0 the bar is locked at 0, so nothing can be traded.
+        滚动条.interactable=最大值>0;
         滚动条.value=0;
         交易框.Find("0/1/1/0/0/当前值").GetComponent<Text>().text=滚动条.value.ToString();
         交易框.Find("0/1/2").GetComponent<Text>().text=最大值.ToString();

@@ -289,6 +289,7 @@ public class Fun : MonoBehaviour
             食物产量 = UnityEngine.Random.Range(10, 51),
             矿石产量 = UnityEngine.Random.Range(1, 21)
         };
+        dy.附属岛屿.Add(d.坐标);
         return d;
     }
 
@@ -809,7 +810,8 @@ public class Fun : MonoBehaviour
             for (int i = 0; i < 1; i++)
             {
                 // The wild island's coordinate is built from the medium island's current 附属岛屿
-                // count. 生成野岛 does not add itself to that list.
+                // count. 生成野岛 adds itself to that list, so a second draw of the same island gets
+                // the next number.
                 XD = 生成野岛(单例<Data>.Instance.中岛[UnityEngine.Random.Range(0, 单例<Data>.Instance.中岛.Count)]);
                 单例<Data>.Instance.玩家.拥有小岛.Add(XD);
                 单例<Data>.Instance.玩家.拥有岛屿.Add(XD);

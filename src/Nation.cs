@@ -216,9 +216,8 @@ public class Nation : Fun
             {
                 //送礼按钮
                 预制体特征.Find("国家内容/内容2/按钮/送礼").gameObject.SetActive(true);
-                // The gift button is enabled at 2000 coins, but one gift deducts 1000 and
-                // re-enables at 1000, so the two thresholds differ.
-                预制体特征.Find("国家内容/内容2/按钮/送礼").GetComponent<Button>().interactable = 单例<Data>.Instance.玩家.星币 >= 2000;
+                // The gift button is enabled at 1000 coins, the price of one gift.
+                预制体特征.Find("国家内容/内容2/按钮/送礼").GetComponent<Button>().interactable = 单例<Data>.Instance.玩家.星币 >= 1000;
                 预制体特征.Find("国家内容/内容2/按钮/送礼").GetComponent<Button>().onClick.RemoveAllListeners();
                 预制体特征.Find("国家内容/内容2/按钮/送礼").GetComponent<Button>().onClick.AddListener(delegate
                 {

@@ -481,14 +481,14 @@ public class Rest : Fun
         List<国家> 其他国家列表 = new List<国家>();
         foreach (国家 g in 单例<Data>.Instance.国家)
         {
-            if (g != gj)
+            if (g != gj && g.岛屿.Count > 0)
             {
                 其他国家列表.Add(g);
 
             }
         }
-        // This needs at least one other nation, and the chosen defender must own at least one
-        // island.
+        // Only other nations that still own an island can be attacked; with none, there is no war.
+        if (其他国家列表.Count == 0) return;
         int 防守方下标 = UnityEngine.Random.Range(0, 其他国家列表.Count);
         国家 防守方 = 其他国家列表[防守方下标];
         岛屿 入侵岛屿 = 单例<Data>.Instance.岛屿列表[防守方.岛屿[UnityEngine.Random.Range(0, 防守方.岛屿.Count)]];
@@ -570,6 +570,13 @@ public class Rest : Fun
             单例<Data>.Instance.国家列表[z.进攻国家].岛屿.Add(z.岛屿);
             单例<Data>.Instance.国家列表[z.进攻国家].中岛.Add(z.岛屿);
         }
+        else if (单例<Data>.Instance.岛屿列表[z.岛屿].岛屿类型 == 0)
+        {
+            单例<Data>.Instance.国家列表[z.防守国家].岛屿.Remove(z.岛屿);
+            单例<Data>.Instance.国家列表[z.防守国家].大岛.Remove(z.岛屿);
+            单例<Data>.Instance.国家列表[z.进攻国家].岛屿.Add(z.岛屿);
+            单例<Data>.Instance.国家列表[z.进攻国家].大岛.Add(z.岛屿);
+        }
         else
         {
             单例<Data>.Instance.国家列表[z.防守国家].岛屿.Remove(z.岛屿);
@@ -637,8 +644,12 @@ public class Rest : Fun
             {
                 int 随机数 = UnityEngine.Random.Range(0, g.中岛.Count);
 
-                单例<Data>.Instance.岛屿列表[g.精英军.处于岛屿].精英军 = null;
-                单例<Data>.Instance.岛屿列表[g.精英军.处于岛屿].队伍.Remove(g.精英军);
+                // A nation that had no medium island at the start has no island to leave.
+                if (g.精英军.处于岛屿 != null)
+                {
+                    单例<Data>.Instance.岛屿列表[g.精英军.处于岛屿].精英军 = null;
+                    单例<Data>.Instance.岛屿列表[g.精英军.处于岛屿].队伍.Remove(g.精英军);
+                }
                 单例<Data>.Instance.岛屿列表[g.中岛[随机数]].精英军 = g.精英军;
                 单例<Data>.Instance.岛屿列表[g.中岛[随机数]].队伍.Add(g.精英军);
                 g.精英军.处于岛屿 = g.中岛[随机数];

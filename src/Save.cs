@@ -71,8 +71,14 @@ public class Save : Fun
 
         BinaryFormatter bf = new BinaryFormatter();
         FileStream fs = File.Create(路径);
-        bf.Serialize(fs, 数据);
-        fs.Close();
+        try
+        {
+            bf.Serialize(fs, 数据);
+        }
+        finally
+        {
+            fs.Close();
+        }
 
         // The summary is only updated when cundang.xml already exists; 获取存档 creates it when the
         // slot page opens.
@@ -122,7 +128,14 @@ public class Save : Fun
         if (File.Exists(路径))
         {
             FileStream fs = File.Open(路径, FileMode.Open);
-            数据 = (Cd)bf.Deserialize(fs);
+            try
+            {
+                数据 = (Cd)bf.Deserialize(fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
             单例<Data>.Instance.玩家 = 数据.玩家;
             单例<Data>.Instance.国家列表 = 数据.国家列表;
             单例<Data>.Instance.岛屿列表 = 数据.岛屿列表;
@@ -140,7 +153,6 @@ public class Save : Fun
             单例<Data>.Instance.七剑 = 数据.七剑;
             单例<Data>.Instance.夜刃分队 = 数据.夜刃分队;
             单例<Data>.Instance.老兵团 = 数据.老兵团;
-            fs.Close();
         }
     }
 

@@ -283,11 +283,12 @@ public class Team : Fun
                 取消按钮.gameObject.SetActive(true);
                 取消按钮.onClick.RemoveAllListeners();
                 // This cancel handler is registered here as well as in Start; it also clears
-                // selectList and resets the price text, which the Start handler does not touch.
+                // selectList and resets the price and its text, which the Start handler does not touch.
                 取消按钮.onClick.AddListener(() =>
                 {
                     解雇状态 = false;
                     selectList.Clear();
+                    价格 = 0;
                     for (int i = 0; i < 队伍详情容器.childCount; i++)
                     {
                         队伍详情容器.GetChild(i).Find("解雇").gameObject.SetActive(false);
@@ -374,6 +375,7 @@ public class Team : Fun
         取消按钮.gameObject.SetActive(false);
         派遣按钮.gameObject.SetActive(true);
         派遣按钮.transform.Find("派遣价格").gameObject.SetActive(true);
+        派遣按钮.transform.Find("派遣价格").GetComponent<Text>().text = "x0";
         解雇按钮.gameObject.SetActive(false);
         解雇按钮.transform.Find("解雇价格").gameObject.SetActive(false);
 

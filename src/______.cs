@@ -117,9 +117,8 @@ public class 战斗小人计算:Fun{
             // Despite the name, this is the hit chance in percent: 50 plus attacker skill minus
             // defender skill. Skill 60 against 40 gives 70, a 70% hit.
             int 闪躲率=属性.技巧-g.GetComponent<战斗小人>().属性.技巧+50;
-            // Targets in state 2 take no further hits; a state 3 target can still be rolled
-            // against.
-            if(g.GetComponent<战斗小人>().小人状态!=2){
+            // Targets in state 2 or 3 take no further hits.
+            if(g.GetComponent<战斗小人>().小人状态<2){
                if(Random.Range(0,100)<闪躲率){//命中
                     int 伤害;
                     string c;
@@ -222,8 +221,9 @@ public class 战斗小人计算:Fun{
             }else{
                 transform.Find("头像").localEulerAngles=new Vector3(0,0,-90);
             }
-            // Death chance is floor(sqrt(current health)*10) percent; health 25 gives 50%.
-            if(几率(Mathf.FloorToInt(Mathf.Sqrt(属性.当前血量)*10))){
+            // Death chance grows with the depth below the heavy-wound line (30% of max health):
+            // floor(sqrt(depth)*10) percent. Max 200 and health 35 give 50%; health 0 gives 77%.
+            if(几率(Mathf.FloorToInt(Mathf.Sqrt(属性.血量*0.3f-属性.当前血量)*10))){
                 小人状态=3;//死亡
                 transform.Find("头像/受伤/轻伤").gameObject.SetActive(false);
                 transform.Find("头像/受伤/重伤").gameObject.SetActive(true);

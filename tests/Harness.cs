@@ -38,6 +38,16 @@ public abstract class Harness : IDisposable
 
     protected static Data 数据 => 单例<Data>.Instance;
 
+    protected static int R(int n) => UnityEngine.Random.Range(0, n);
+
+    /// <summary>Seeds Random so that the rolls the code makes next satisfy 条件.</summary>
+    protected static void 种子(Func<bool> 条件)
+    {
+        int s = 0;
+        do UnityEngine.Random.InitState(++s); while (!条件());
+        UnityEngine.Random.InitState(s);
+    }
+
     protected static GameObject 找(string path) => Host.Find("Canvas/" + path);
 
     protected static string 文本(string path) => 找(path).GetComponent<Text>().text;

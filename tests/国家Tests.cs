@@ -390,6 +390,27 @@ public class 国家Tests : Harness
     }
 
     [Fact]
+    public void 野心满百进攻还有岛屿的他国_无国可攻不开战()
+    {
+        新游戏();
+        国家 攻 = 数据.国家[0], 守 = 数据.国家.Last();
+        foreach (var g in 数据.国家.Where(g => g != 攻 && g != 守)) g.岛屿.Clear();
+        攻.野心 = 100;
+        种子(() => R(数据.国家.Count - 1) == 0);
+        休息.国家运作();
+        var z = Assert.Single(数据.战争);
+        Assert.Equal((攻.id, 守.id, 0), (z.进攻国家, z.防守国家, 攻.野心));
+        Assert.Contains(z.岛屿, 守.岛屿);
+        Assert.Equal(new[] { z.岛屿 }, 攻.入侵岛屿);
+        Assert.Equal(攻.id, 岛(z.岛屿).他国侵略军.所属国家);
+        守.岛屿.Clear();
+        攻.野心 = 100;
+        休息.国家运作();
+        Assert.Single(数据.战争);
+        Assert.Equal(0, 攻.野心);
+    }
+
+    [Fact]
     public void 进攻成功岛屿易主换守军收缴工厂()
     {
         新游戏();
@@ -403,6 +424,10 @@ public class 国家Tests : Harness
         int 人口 = 攻.人口;
         休息.进攻成功(开战(攻, d));
         休息.进攻成功(开战(攻, 小));
+        var 大 = 岛(国(0).大岛[0]);
+        var 大攻 = 数据.国家.First(g => g.id != 0 && g != 攻);
+        休息.进攻成功(开战(大攻, 大));
+        Assert.Equal((false, false, true, true), (国(0).岛屿.Contains(大.坐标), 国(0).大岛.Contains(大.坐标), 大攻.岛屿.Contains(大.坐标), 大攻.大岛.Contains(大.坐标)));
         Assert.Equal((攻.名称 + "占领", 攻.id), (d.岛屿名称, d.所属国家));
         Assert.Equal((攻.名称 + "守军", 400, 攻.id), (d.守军.名称, d.守军.队伍人数, d.守军.所属国家));
         Assert.Equal((攻.id, 100), (小.所属国家, 小.守军.队伍人数));

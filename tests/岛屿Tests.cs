@@ -14,16 +14,7 @@ public class 岛屿Tests : Harness
     const string 详情 = 弹 + "队伍详情/面板/", 卡 = 详情 + "内容/详情蒙版/详情容器/小人(Clone)#", 队伍 = 弹 + "队伍/面板/";
     static 玩家 P => 数据.玩家;
     static 岛屿 当前岛 => 数据.岛屿列表[P.所处岛屿];
-    static int R(int n) => Random.Range(0, n);
     static List<string> 字(string path) => 子文本(path, "Text");
-
-    // Seeds Random so that the rolls the code makes next satisfy 条件.
-    static void 种子(Func<bool> 条件)
-    {
-        int s = 0;
-        do Random.InitState(++s); while (!条件());
-        Random.InitState(s);
-    }
 
     void 休息() { 点击(休); 等待(2.5f); }
 
@@ -284,7 +275,7 @@ public class 岛屿Tests : Harness
     }
 
     [Fact]
-    public void 解雇_按身价总和付钱离队_钱不够留下()
+    public void 解雇_按身价总和付钱离队_钱不够留下_取消的选择不再计价()
     {
         新游戏();
         var 队 = P.携带小队.ToList();
@@ -293,6 +284,9 @@ public class 岛屿Tests : Harness
         点击(队伍 + "玩家队伍/营地/蓝色按钮");
         点击(详情 + "按钮/解雇");
         Assert.True(显示(详情 + "按钮/取消"));
+        点击(卡 + "1/点击");
+        点击(详情 + "按钮/取消");
+        点击(详情 + "按钮/解雇");
         点击(卡 + "1/点击");
         点击(卡 + "2/点击");
         Assert.True(显示(卡 + "2/解雇"));
@@ -407,7 +401,7 @@ public class 岛屿Tests : Harness
     }
 
     [Fact]
-    public void 伤害判断_防御不低于伤害时强制扣一()
+    public void 伤害判断_防御不低于伤害时强制扣一_打到零必死_倒下的不再受伤()
     {
         新游戏(0, 4);
         点击(交互 + "/红色按钮(Clone)");
@@ -426,12 +420,23 @@ public class 岛屿Tests : Harness
             前 = 守.属性.当前血量;
         }
         Assert.Equal(new[] { "1-1", "1-强制1", "1-强制1" }, 表);
+
+        守.属性.当前血量 = 1;
+        种子(() => R(100) < 100 && R(100) > 5 && R(100) > 25 && R(100) > 0); // the death roll is not a 0
+        攻.伤害判断(守.gameObject);
+        Assert.Equal((0, 3), (守.属性.当前血量, 守.小人状态));
+        攻.伤害判断(守.gameObject);
+        Assert.Equal((0, 3), (守.属性.当前血量, 守.小人状态));
     }
 
     [Fact]
-    public void 精英军巡逻_十天后每国精英军只在一个岛上()
+    public void 精英军巡逻_十天后每国精英军只在一个岛上_原本无处的也上岛()
     {
         新游戏();
+        // As for a nation that started without a medium island and has since taken one.
+        var 后得 = 数据.国家.First(g => g.中岛.Count > 0);
+        数据.岛屿列表[后得.精英军.处于岛屿].精英军 = null;
+        后得.精英军.处于岛屿 = null;
         for (int i = 0; i < 10; i++) 休息();
         Assert.Equal(10, P.天数);
         foreach (var g in 数据.国家)

@@ -128,6 +128,23 @@ public class 首页Tests : Harness
     }
 
     [Fact]
+    public void 神的宠儿两次抽中同一中岛_两座野岛坐标不同()
+    {
+        点击("首页/开始游戏");
+        点击(槽(1, "存档右侧/蓝色按钮(Clone)"));
+        点击("选择国家页面/0");
+        点击("选择出身页面/2");
+        找("选择天赋页面/4").GetComponent<Button>().onClick.Invoke();
+        // Stop before 初始化玩家 and leave it one medium island to draw from.
+        while (数据.国家.Count == 0 || 数据.国家[0].精英军 == null) Host.RunFrames(1);
+        数据.中岛.RemoveRange(1, 数据.中岛.Count - 1);
+        Host.RunSeconds(TextConsole.Settle);
+        var 野岛 = 数据.玩家.拥有岛屿;
+        Assert.Equal(2, 野岛.Select(d => d.坐标).Distinct().Count());
+        Assert.All(野岛, d => Assert.Same(d, 数据.岛屿列表[d.坐标]));
+    }
+
+    [Fact]
     public void 保存并返回_写入所选存档与摘要并隐藏游戏页()
     {
         点击("首页/开始游戏");
