@@ -73,13 +73,19 @@ public abstract class Harness : IDisposable
 
     protected void 等待(float 秒) => 控制台.Execute("wait " + 秒.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-    /// <summary>Title → 开始游戏 → slot 0 新游戏 → country, origin, talent → the game page.</summary>
-    protected void 新游戏(int 国家 = 0, int 出身 = 2, int 天赋 = 0)
+    /// <summary>Title → 开始游戏 → the 新游戏 of slot row 槽 → country, origin → the talent page.</summary>
+    protected void 到天赋页(int 国家, int 出身, int 槽 = 1)
     {
         点击("首页/开始游戏");
-        点击("选择存档页面/面板/存档容器/存档(Clone)#1/存档右侧/蓝色按钮(Clone)");
+        点击($"选择存档页面/面板/存档容器/存档(Clone)#{槽}/存档右侧/蓝色按钮(Clone)");
         点击("选择国家页面/" + 国家);
         点击("选择出身页面/" + 出身);
+    }
+
+    /// <summary>Slot 0 新游戏 with country, origin and talent → the game page.</summary>
+    protected void 新游戏(int 国家 = 0, int 出身 = 2, int 天赋 = 0)
+    {
+        到天赋页(国家, 出身);
         点击("选择天赋页面/" + 天赋);
         Assert.True(显示("游戏页面"));
     }

@@ -17,6 +17,16 @@ public class 国家Tests : Harness
     static int 行数 => 找(行 + 1).transform.parent.childCount;
     static int 行号(int id) => 2 + 数据.国家.Where(g => g.id != 数据.玩家.国家).ToList().FindIndex(g => g.id == id);
 
+    // Opens the nation list, presses 按钮 on the player's row, confirms 面板 and sees it close.
+    void 首行确认(string 按钮, string 面板)
+    {
+        点击("游戏页面/底栏/国家");
+        点击(行 + 1 + 钮 + 按钮);
+        Assert.True(显示(层 + "国家/" + 面板));
+        点击(层 + "国家/" + 面板 + "/确定");
+        Assert.False(显示(层 + "国家/" + 面板));
+    }
+
     static 战争 开战(国家 攻, 岛屿 d, int 天 = 1, int 胜率 = 0)
     {
         var 守 = 国(d.所属国家);
@@ -92,11 +102,7 @@ public class 国家Tests : Harness
         数据.玩家.工厂.AddRange(new[] { 本.工厂, 外.工厂 });
         数据.玩家.贡献 = 500;
         数据.玩家.工资 = 500;
-        点击("游戏页面/底栏/国家");
-        点击(行 + 1 + 钮 + "退出国家");
-        Assert.True(显示(层 + "国家/退出国家面板"));
-        点击(层 + "国家/退出国家面板/确定");
-        Assert.False(显示(层 + "国家/退出国家面板"));
+        首行确认("退出国家", "退出国家面板");
         Assert.Equal(-30, 国(0).关系);
         Assert.Equal((100, 0, 0), (数据.玩家.国家, 数据.玩家.贡献, 数据.玩家.工资));
         Assert.Null(本.工厂);
@@ -115,11 +121,7 @@ public class 国家Tests : Harness
         新游戏();
         数据.玩家.国家 = 100;
         数据.玩家.星币 = 60000;
-        点击("游戏页面/底栏/国家");
-        点击(行 + 1 + 钮 + "创建国家");
-        Assert.True(显示(层 + "国家/建国面板"));
-        点击(层 + "国家/建国面板/确定");
-        Assert.False(显示(层 + "国家/建国面板"));
+        首行确认("创建国家", "建国面板");
         Assert.Equal((50, 10000), (数据.玩家.国家, 数据.玩家.星币));
         Assert.Equal("1万", 文本("游戏页面/顶栏/星币"));
         Assert.Equal(("玩家", 2, 0), (国(50).名称, 国(50).人口, 国(50).关系));

@@ -130,10 +130,7 @@ public class 首页Tests : Harness
     [Fact]
     public void 神的宠儿两次抽中同一中岛_两座野岛坐标不同()
     {
-        点击("首页/开始游戏");
-        点击(槽(1, "存档右侧/蓝色按钮(Clone)"));
-        点击("选择国家页面/0");
-        点击("选择出身页面/2");
+        到天赋页(0, 2);
         找("选择天赋页面/4").GetComponent<Button>().onClick.Invoke();
         // Stop before 初始化玩家 and leave it one medium island to draw from.
         while (数据.国家.Count == 0 || 数据.国家[0].精英军 == null) Host.RunFrames(1);
@@ -147,10 +144,7 @@ public class 首页Tests : Harness
     [Fact]
     public void 保存并返回_写入所选存档与摘要并隐藏游戏页()
     {
-        点击("首页/开始游戏");
-        点击(槽(3, "存档右侧/蓝色按钮(Clone)"));
-        点击("选择国家页面/1");
-        点击("选择出身页面/1");
+        到天赋页(1, 1, 3);
         点击("选择天赋页面/1");
         Assert.True(显示("游戏页面"));
         保存并返回();
