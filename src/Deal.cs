@@ -29,8 +29,8 @@ public class Deal:Fun{
     public void 打开交易框(int i){
         买卖=i;
         if(i==0){
-            // Buying is capped by what the coins afford and by 5000; the float cast keeps the
-            // floor division explicit.
+            // Buying is capped by what the coins afford and by 5000; the integer division already
+            // rounds down.
             最大值=Mathf.Min(Mathf.FloorToInt(单例<Data>.Instance.玩家.星币/交易单价),5000);
         }else{
             // Trade type 0 is food, 1 ore, anything else diamonds.

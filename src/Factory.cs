@@ -27,66 +27,66 @@ public class Factory : Fun {
         小岛工厂 = new List<工厂>();
         中岛工厂 = new List<工厂>();
         大岛工厂 = new List<工厂>();
-        初始化工作列表();
+        初始化工厂列表();
     }
 
     // 打开工厂
     public void 打开工厂面板() {
-        岛屿 den = 单例<Data>.Instance.岛屿列表[单例<Data>.Instance.玩家.所处岛屿];
-        岛屿类型 = den.岛屿类型;
+        岛屿 dy = 单例<Data>.Instance.岛屿列表[单例<Data>.Instance.玩家.所处岛屿];
+        岛屿类型 = dy.岛屿类型;
         清空子元素(工厂容器);
-        if (null != den.工厂) {
+        if (null != dy.工厂) {
             GameObject temp = Instantiate(工厂预制体, 工厂容器);
-            temp.transform.Find("标题/名称").GetComponent<Text>().text = den.工厂.名称;
-            temp.transform.Find("标题/价格").GetComponent<Text>().text = "价格：" + den.工厂.价格 + "星币";
-            temp.transform.Find("内容/介绍").GetComponent<Text>().text = den.工厂.介绍 + ",收益一般在" + den.工厂.最小收入 + "到" + den.工厂.最大收入 + "之间";
+            temp.transform.Find("标题/名称").GetComponent<Text>().text = dy.工厂.名称;
+            temp.transform.Find("标题/价格").GetComponent<Text>().text = "价格：" + dy.工厂.价格 + "星币";
+            temp.transform.Find("内容/介绍").GetComponent<Text>().text = dy.工厂.介绍 + ",收益一般在" + dy.工厂.最小收入 + "到" + dy.工厂.最大收入 + "之间";
             temp.transform.Find("内容/按钮/Text").GetComponent<Text>().text = "半价处理";
             temp.transform.Find("内容/按钮").GetComponent<Button>().onClick.AddListener(delegate () {
                 // Integer division rounds down, so a price of 15 refunds 7.
-                单例<Data>.Instance.玩家.星币 += (den.工厂.价格 / 2);
+                单例<Data>.Instance.玩家.星币 += (dy.工厂.价格 / 2);
                 游戏脚本.更新星币(游戏脚本.星币);
-                // Remove from the player's list before clearing den.工厂, since the lookup needs the
+                // Remove from the player's list before clearing dy.工厂, since the lookup needs the
                 // reference.
-                单例<Data>.Instance.玩家.工厂.Remove(den.工厂);
-                den.工厂.岛屿 = null;
-                den.工厂 = null;
+                单例<Data>.Instance.玩家.工厂.Remove(dy.工厂);
+                dy.工厂.岛屿 = null;
+                dy.工厂 = null;
                 工厂面板.gameObject.SetActive(false);
             });
         } else {
             // Lists are rebuilt on every open because the previous open removed the offered
             // entries; rebuilding also makes fresh 工厂 objects, so a bought one is never shared
             // with a later offer.
-            初始化工作列表();
+            初始化工厂列表();
             for (int i = 0; i < 4; i++) {
-                工厂 Work;
+                工厂 工厂;
                 GameObject temp = Instantiate(工厂预制体, 工厂容器);
                 if (岛屿类型 == 0) {
                     // 岛屿类型 0 draws from the 大岛 list, 1 from 中岛 and any other value from 小岛, the
                     // reverse of the XML group order (group 0 fills 小岛).
-                    Work = 大岛工厂[Random.Range(0, 大岛工厂.Count)];
+                    工厂 = 大岛工厂[Random.Range(0, 大岛工厂.Count)];
                     // Each pick is removed so the four offers are distinct; the list needs at
                     // least four entries or Random.Range(0, 0) returns 0 and indexing throws.
-                    大岛工厂.Remove(Work);
+                    大岛工厂.Remove(工厂);
                 } else if (岛屿类型 == 1) {
-                    Work = 中岛工厂[Random.Range(0, 中岛工厂.Count)];
-                    中岛工厂.Remove(Work);
+                    工厂 = 中岛工厂[Random.Range(0, 中岛工厂.Count)];
+                    中岛工厂.Remove(工厂);
                 } else {
-                    Work = 小岛工厂[Random.Range(0, 小岛工厂.Count)];
-                    小岛工厂.Remove(Work);
+                    工厂 = 小岛工厂[Random.Range(0, 小岛工厂.Count)];
+                    小岛工厂.Remove(工厂);
                 }
-                temp.transform.Find("标题/名称").GetComponent<Text>().text = Work.名称;
-                temp.transform.Find("标题/价格").GetComponent<Text>().text = "价格：" + Work.价格 + "星币";
-                temp.transform.Find("内容/介绍").GetComponent<Text>().text = Work.介绍 + ",收益一般在" + Work.最小收入 + "到" + Work.最大收入 + "之间";
+                temp.transform.Find("标题/名称").GetComponent<Text>().text = 工厂.名称;
+                temp.transform.Find("标题/价格").GetComponent<Text>().text = "价格：" + 工厂.价格 + "星币";
+                temp.transform.Find("内容/介绍").GetComponent<Text>().text = 工厂.介绍 + ",收益一般在" + 工厂.最小收入 + "到" + 工厂.最大收入 + "之间";
                 temp.transform.Find("内容/按钮/Text").GetComponent<Text>().text = "承包";
                 // Affordability is fixed when the panel opens and is not rechecked when the money
                 // changes.
-                temp.transform.Find("内容/按钮").GetComponent<Button>().interactable = (单例<Data>.Instance.玩家.星币 >= Work.价格);
+                temp.transform.Find("内容/按钮").GetComponent<Button>().interactable = (单例<Data>.Instance.玩家.星币 >= 工厂.价格);
                 temp.transform.Find("内容/按钮").GetComponent<Button>().onClick.AddListener(delegate () {
-                    单例<Data>.Instance.玩家.星币 -= Work.价格;
+                    单例<Data>.Instance.玩家.星币 -= 工厂.价格;
                     游戏脚本.更新星币(游戏脚本.星币);
-                    den.工厂 = Work;
-                    Work.岛屿 = den.坐标;
-                    单例<Data>.Instance.玩家.工厂.Add(Work);
+                    dy.工厂 = 工厂;
+                    工厂.岛屿 = dy.坐标;
+                    单例<Data>.Instance.玩家.工厂.Add(工厂);
                     // Reopening redraws the panel as the owned factory with its sell button; the
                     // other offer buttons are destroyed with it.
                     打开工厂面板();
@@ -96,7 +96,7 @@ public class Factory : Fun {
         工厂面板.gameObject.SetActive(true);
     }
 
-    void 初始化工作列表() {
+    void 初始化工厂列表() {
         小岛工厂.Clear();
         中岛工厂.Clear();
         大岛工厂.Clear();
@@ -104,7 +104,7 @@ public class Factory : Fun {
         // income and description in that order; groups past index 2 are ignored.
         for (int i = 0; i < 工厂列表.Count; i++) {
             for (int j = 0; j < 工厂列表[i].ChildNodes.Count; j++) {
-                工厂 tempWork = new 工厂 {
+                工厂 工厂 = new 工厂 {
                     名称 = 工厂列表[i].ChildNodes[j].ChildNodes[0].InnerText,
                     价格 = int.Parse(工厂列表[i].ChildNodes[j].ChildNodes[1].InnerText),
                     最小收入 = int.Parse(工厂列表[i].ChildNodes[j].ChildNodes[2].InnerText),
@@ -112,13 +112,13 @@ public class Factory : Fun {
                     介绍 = 工厂列表[i].ChildNodes[j].ChildNodes[4].InnerText
                 };
                 if (i == 0) {
-                    小岛工厂.Add(tempWork);
+                    小岛工厂.Add(工厂);
                 }
                 if (i == 1) {
-                    中岛工厂.Add(tempWork);
+                    中岛工厂.Add(工厂);
                 }
                 if (i == 2) {
-                    大岛工厂.Add(tempWork);
+                    大岛工厂.Add(工厂);
                 }
             }
         }
@@ -126,27 +126,27 @@ public class Factory : Fun {
 
     // 国家工厂收缴
     public void 国家工厂收缴(国家 gj) {
-        int con = 0;
-        收缴文字.GetComponent<Text>().text = "";
+        int 收缴数量 = 0;
+        收缴文字.text = "";
         for (int i = 0; i < gj.岛屿.Count; i++) {
             if (null != 单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂) {
-                收缴文字.GetComponent<Text>().text += string.Format("您在{0}的{1}产业因退出该国家而被该国家收缴.", 
+                收缴文字.text += string.Format("您在{0}的{1}产业因退出该国家而被该国家收缴.", 
                     gj.岛屿[i], 单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂.名称);
                 单例<Data>.Instance.玩家.工厂.Remove(单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂);
                 单例<Data>.Instance.岛屿列表[gj.岛屿[i]].工厂 = null;
-                con++;
+                收缴数量++;
             }
         }
         // The notice only shows when at least one factory was seized.
-        收缴面板.gameObject.SetActive(con > 0);
+        收缴面板.gameObject.SetActive(收缴数量 > 0);
     }
     // 岛屿工厂被收缴
-    public void 岛屿工厂收缴(岛屿 den) {
-        收缴文字.GetComponent<Text>().text = "";
-        收缴文字.GetComponent<Text>().text += string.Format("您在{0}的{1}的产业因该岛屿被其他国家占领而被收缴.",
-            den.坐标, den.工厂.名称);
-        单例<Data>.Instance.玩家.工厂.Remove(den.工厂);
-        den.工厂 = null;
+    public void 岛屿工厂收缴(岛屿 dy) {
+        收缴文字.text = "";
+        收缴文字.text += string.Format("您在{0}的{1}的产业因该岛屿被其他国家占领而被收缴.",
+            dy.坐标, dy.工厂.名称);
+        单例<Data>.Instance.玩家.工厂.Remove(dy.工厂);
+        dy.工厂 = null;
         收缴面板.gameObject.SetActive(true);
     }
 }

@@ -590,11 +590,11 @@ public class Fun : MonoBehaviour
         单例<Data>.Instance.国家.Sort(delegate (国家 left, 国家 right)
         { return right.人口 - left.人口; });
         // This has six entries, so 国家排名 supports at most six nations.
-        int[] 势力4名野心增加 = { 20, 15, 10, 8, 7, 5 };
+        int[] 名次野心增加 = { 20, 15, 10, 8, 7, 5 };
         for (int i = 0; i < 单例<Data>.Instance.国家.Count; i++)
         {
             单例<Data>.Instance.国家[i].国家名次 = i;
-            单例<Data>.Instance.国家[i].野心增加 = 势力4名野心增加[i];
+            单例<Data>.Instance.国家[i].野心增加 = 名次野心增加[i];
         }
     }
 

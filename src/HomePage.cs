@@ -40,19 +40,19 @@ public class HomePage : Fun
             // Copies the loop index so each button's closure keeps its own slot number instead of
             // the final value of i.
             int j = i;
-            Transform 上 = Instantiate(存档, 选择存档页面.transform.Find("面板/存档容器")).transform;
-            上.Find("存档左侧/左上/Text").GetComponent<Text>().text = string.Format("神力等级：{0}",
+            Transform 存档项 = Instantiate(存档, 选择存档页面.transform.Find("面板/存档容器")).transform;
+            存档项.Find("存档左侧/左上/Text").GetComponent<Text>().text = string.Format("神力等级：{0}",
                 save.存档[i].Attributes["dj"].Value);
-            上.Find("存档左侧/左下/Text").GetComponent<Text>().text = string.Format("评分：{0}(难度倍数{1}) ",
+            存档项.Find("存档左侧/左下/Text").GetComponent<Text>().text = string.Format("评分：{0}(难度倍数{1}) ",
                 save.存档[i].Attributes["pf"].Value, save.存档[i].Attributes["bs"].Value);
 
             // Slot text "0" means empty and gets only a New Game button; any other value offers
             // Delete and Continue.
             if (int.Parse(save.存档[j].InnerText) == 0)
             {
-                GameObject 左边下 = Instantiate(蓝色, 上.Find("存档右侧"));
-                左边下.transform.Find("Text").GetComponent<Text>().text = "新游戏";
-                左边下.GetComponent<Button>().onClick.AddListener(() =>
+                GameObject 新游戏按钮 = Instantiate(蓝色, 存档项.Find("存档右侧"));
+                新游戏按钮.transform.Find("Text").GetComponent<Text>().text = "新游戏";
+                新游戏按钮.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     PlayerPrefs.SetInt("选择存档", j);
                     选择存档页面.SetActive(false);
@@ -61,12 +61,12 @@ public class HomePage : Fun
             }
             else
             {
-                GameObject 左边上 = Instantiate(红色, 上.Find("存档右侧"));
-                GameObject 左边下 = Instantiate(黄色, 上.Find("存档右侧"));
-                左边上.transform.Find("Text").GetComponent<Text>().text = "删除存档";
-                左边下.transform.Find("Text").GetComponent<Text>().text = "继续游戏";
+                GameObject 删除按钮 = Instantiate(红色, 存档项.Find("存档右侧"));
+                GameObject 继续按钮 = Instantiate(黄色, 存档项.Find("存档右侧"));
+                删除按钮.transform.Find("Text").GetComponent<Text>().text = "删除存档";
+                继续按钮.transform.Find("Text").GetComponent<Text>().text = "继续游戏";
 
-                左边上.GetComponent<Button>().onClick.AddListener(() =>
+                删除按钮.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     PlayerPrefs.SetInt("选择存档", j);
                     删除存档(j);
@@ -74,7 +74,7 @@ public class HomePage : Fun
                     开始游戏();
 
                 });
-                左边下.GetComponent<Button>().onClick.AddListener(() =>
+                继续按钮.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     PlayerPrefs.SetInt("选择存档", j);
                     选择存档页面.SetActive(false);

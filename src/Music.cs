@@ -58,18 +58,14 @@ public class Music : MonoBehaviour
     /// </summary>
     public void 调整音效(Scrollbar sc)
     {
-        float a = sc.value;
-
-        音效 = a;
+        音效 = sc.value;
 
         音效t.text = "音效:" + Mathf.FloorToInt(音效 * 100);
     }
 
     public void 调整音量(Scrollbar sc)
     {
-        float a = sc.value;
-
-        音乐 = a;
+        音乐 = sc.value;
 
         音量t.text = "音乐:" + Mathf.FloorToInt(音乐 * 100);
     }

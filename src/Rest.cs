@@ -336,7 +336,7 @@ public class Rest : Fun
         粮食总收入 += Mathf.FloorToInt(单例<Data>.Instance.玩家.食物产量 * 5f);
         生成账单条目("矿物产量", Mathf.FloorToInt(单例<Data>.Instance.玩家.矿石产量 * 5f), "矿产");
         矿物总收入 += Mathf.FloorToInt(单例<Data>.Instance.玩家.矿石产量 * 5f);
-        GameObject 分割线 = Instantiate(分割线预制体, content);
+        Instantiate(分割线预制体, content);
 
         生成账单条目("星币总收入", 星币总收入, "星币");
         生成账单条目("粮食总收入", 粮食总收入, "食物");
@@ -374,7 +374,7 @@ public class Rest : Fun
     void 生成账单条目(string s, int n, string c) 
     {
         Transform content = 提示页面.transform.Find("账单/面板/内容/账单/账单/账单");
-        GameObject 案件 = Instantiate(账单预制体, content);
+        GameObject 条目 = Instantiate(账单预制体, content);
         string str;
 
         // Zero counts as a gain and is shown as "+0".
@@ -387,8 +387,8 @@ public class Rest : Fun
             str = 返回颜色字("#ff3c3c", n + c);
         }
 
-        案件.transform.Find("0").GetComponent<Text>().text = s;
-        案件.transform.Find("1").GetComponent<Text>().text = str;
+        条目.transform.Find("0").GetComponent<Text>().text = s;
+        条目.transform.Find("1").GetComponent<Text>().text = str;
 
     }
 

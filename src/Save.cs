@@ -12,20 +12,20 @@ using UnityEngine;
 /// </summary>
 public class Save : Fun
 {
-    public string path1;
-    public string tP0;
-    public string tP1;
-    public string tP2;
-    public string path3;
+    public string 存档目录;
+    public string 存档路径0;
+    public string 存档路径1;
+    public string 存档路径2;
+    public string 存档xml路径;
     public XmlNodeList 存档;
 
     void Start()
     {
-        path1 = Application.persistentDataPath + "/migongdao";
-        tP0 = Application.persistentDataPath + "/migongdao/migongdao0.txt";
-        tP1 = Application.persistentDataPath + "/migongdao/migongdao1.txt";
-        tP2 = Application.persistentDataPath + "/migongdao/migongdao2.txt";
-        path3 = Application.persistentDataPath + "/migongdao/cundang.xml";
+        存档目录 = Application.persistentDataPath + "/migongdao";
+        存档路径0 = Application.persistentDataPath + "/migongdao/migongdao0.txt";
+        存档路径1 = Application.persistentDataPath + "/migongdao/migongdao1.txt";
+        存档路径2 = Application.persistentDataPath + "/migongdao/migongdao2.txt";
+        存档xml路径 = Application.persistentDataPath + "/migongdao/cundang.xml";
     }
 
     public void SaveGame(int i)
@@ -54,19 +54,19 @@ public class Save : Fun
         switch (i)
         {
             case 0:
-                路径 = tP0;
+                路径 = 存档路径0;
                 break;
             case 1:
-                路径 = tP1;
+                路径 = 存档路径1;
                 break;
             default:
-                路径 = tP2;
+                路径 = 存档路径2;
                 break;
         }
 
-        if (!Directory.Exists(path1))
+        if (!Directory.Exists(存档目录))
         {
-            Directory.CreateDirectory(path1);
+            Directory.CreateDirectory(存档目录);
         }
 
         BinaryFormatter bf = new BinaryFormatter();
@@ -87,10 +87,10 @@ public class Save : Fun
 
     void 更新存档xml(int i)
     {
-        if (File.Exists(path3))
+        if (File.Exists(存档xml路径))
         {
             XmlDocument xml = new XmlDocument();
-            xml.Load(path3);
+            xml.Load(存档xml路径);
             XmlNodeList 列表 = xml.SelectSingleNode("数据").ChildNodes;
             列表[i].InnerText = "1";
             列表[i].Attributes["dj"].Value = 单例<Data>.Instance.玩家.神力等级.ToString();
@@ -98,7 +98,7 @@ public class Save : Fun
             // The difficulty multiplier shown on the slot is the product of the two difficulty
             // values, e.g. 2 × 1.5 gives 3.
             列表[i].Attributes["bs"].Value = (单例<Data>.Instance.玩家.难度 * 单例<Data>.Instance.玩家.难度2).ToString();
-            xml.Save(path3);
+            xml.Save(存档xml路径);
         }
     }
 
@@ -110,13 +110,13 @@ public class Save : Fun
         switch (i)
         {
             case 0:
-                路径 = tP0;
+                路径 = 存档路径0;
                 break;
             case 1:
-                路径 = tP1;
+                路径 = 存档路径1;
                 break;
             default:
-                路径 = tP2;
+                路径 = 存档路径2;
                 break;
         }
 
@@ -158,17 +158,17 @@ public class Save : Fun
 
     public void delGame(int i)
     {
-        if (File.Exists(path3))
+        if (File.Exists(存档xml路径))
         {
             XmlDocument xml = new XmlDocument();
-            xml.Load(path3);
+            xml.Load(存档xml路径);
             XmlNodeList 列表 = xml.SelectSingleNode("数据").ChildNodes;
             // Resets the summary to an empty slot; the binary slot file itself stays on disk.
             列表[i].InnerText = "0";
             列表[i].Attributes["dj"].Value = "0";
             列表[i].Attributes["pf"].Value = "0";
             列表[i].Attributes["bs"].Value = "0";
-            xml.Save(path3);
+            xml.Save(存档xml路径);
         }
     }
 
@@ -176,14 +176,14 @@ public class Save : Fun
     {
         XmlDocument xml = new XmlDocument();
 
-        if (!Directory.Exists(path1))
+        if (!Directory.Exists(存档目录))
         {
-            Directory.CreateDirectory(path1);
+            Directory.CreateDirectory(存档目录);
         }
 
         // On first run writes a root 数据 with three empty 存档 entries, each with dj, pf and bs set
         // to "0".
-        if (!File.Exists(path3))
+        if (!File.Exists(存档xml路径))
         {
             XmlElement 根 = xml.CreateElement("数据");
             for (int i = 0; i < 3; i++)
@@ -196,10 +196,10 @@ public class Save : Fun
                 根.AppendChild(元素);
                 xml.AppendChild(根);
             }
-            xml.Save(path3);
+            xml.Save(存档xml路径);
         }
 
-        xml.Load(path3);
+        xml.Load(存档xml路径);
         存档 = xml.SelectSingleNode("数据").ChildNodes;
     }
 

@@ -433,7 +433,7 @@ public class Team : Fun
         // stats are shown.
         if (r.职业.是否满级 == 0)
         {
-            bool boolean = false;
+            bool 可升职 = false;
             小人详情_未满级.gameObject.SetActive(true);
             小人详情_满级.gameObject.SetActive(false);
 
@@ -452,7 +452,7 @@ public class Team : Fun
             // next stage's thresholds.
             if (Data.Instance.玩家.星币 >= r.职业.升职消耗星币 && Data.Instance.玩家.矿石 >= r.职业.升职消耗矿石 && r.力量 >= r.职业.下一阶段.力量 && r.技巧 >= r.职业.下一阶段.技巧)
             {
-                boolean = true;
+                可升职 = true;
             }
 
             GameObject 返回 = Instantiate(游戏脚本.黄色按钮, 小人详情_按钮容器);
@@ -461,10 +461,10 @@ public class Team : Fun
             {
                 小人详情面板.gameObject.SetActive(false);
             });
-            GameObject 起程 = Instantiate(游戏脚本.蓝色按钮, 小人详情_按钮容器);
-            起程.transform.Find("Text").GetComponent<Text>().text = "升职";
-            起程.GetComponent<Button>().interactable = boolean;
-            起程.GetComponent<Button>().onClick.AddListener(() =>
+            GameObject 升职按钮 = Instantiate(游戏脚本.蓝色按钮, 小人详情_按钮容器);
+            升职按钮.transform.Find("Text").GetComponent<Text>().text = "升职";
+            升职按钮.GetComponent<Button>().interactable = 可升职;
+            升职按钮.GetComponent<Button>().onClick.AddListener(() =>
             {
                 // Costs are deducted before the 职业 swap so they are read from the current stage,
                 // not the next.

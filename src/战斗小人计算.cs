@@ -114,12 +114,12 @@ public class 战斗小人计算:Fun{
 
     public void 伤害判断(GameObject g){
         if(g!=null){
-            // Despite the name, this is the hit chance in percent: 50 plus attacker skill minus
-            // defender skill. Skill 60 against 40 gives 70, a 70% hit.
-            int 闪躲率=属性.技巧-g.GetComponent<战斗小人>().属性.技巧+50;
+            // Hit chance in percent: 50 plus attacker skill minus defender skill. Skill 60 against
+            // 40 gives 70, a 70% hit.
+            int 命中率=属性.技巧-g.GetComponent<战斗小人>().属性.技巧+50;
             // Targets in state 2 or 3 take no further hits.
             if(g.GetComponent<战斗小人>().小人状态<2){
-               if(Random.Range(0,100)<闪躲率){//命中
+               if(Random.Range(0,100)<命中率){//命中
                     int 伤害;
                     string c;
                     // Critical at 5%, else a 25% double hit on the remaining rolls, else normal
@@ -134,18 +134,16 @@ public class 战斗小人计算:Fun{
                         c="";
                         伤害=属性.攻击力;
                     }
-                    int 减免=伤害-g.GetComponent<战斗小人>().属性.防御力;
+                    int 实际伤害=伤害-g.GetComponent<战斗小人>().属性.防御力;
                     // Defence at or above the damage still lets 1 point through, marked with its
                     // own label.
-                    if(减免<=0){//最低伤害为1
+                    if(实际伤害<=0){//最低伤害为1
                         c="强制";
-                        减免=1;
+                        实际伤害=1;
                     }
-                    g.GetComponent<战斗小人>().受伤(1,c,减免);
+                    g.GetComponent<战斗小人>().受伤(1,c,实际伤害);
                 }else{//未命中
-                    string c="MISS!";
-                    int 减免=0;
-                    g.GetComponent<战斗小人>().受伤(0,c,减免);
+                    g.GetComponent<战斗小人>().受伤(0,"MISS!",0);
                 }
             }
         }
@@ -188,8 +186,7 @@ public class 战斗小人计算:Fun{
         GameObject g=Instantiate(箭,transform.parent);
         // Spawns 28 units to the side the fighter faces: right for players, left for enemies.
         g.GetComponent<RectTransform>().anchoredPosition=new Vector2(小人类型==0?当前地点.x+28:当前地点.x-28,当前地点.y);
-        Quaternion target = Quaternion.FromToRotation(g.GetComponent<RectTransform>().up,v-g.GetComponent<RectTransform>().anchoredPosition);
-        g.transform.rotation=target;
+        g.transform.rotation=Quaternion.FromToRotation(g.GetComponent<RectTransform>().up,v-g.GetComponent<RectTransform>().anchoredPosition);
         StartCoroutine(弓箭飞行(g.GetComponent<RectTransform>().anchoredPosition,v,g));
         // Also re-enables attacking after the cooldown, alongside the interval coroutine.
         yield return new WaitForSeconds(属性.攻击速度);

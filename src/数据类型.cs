@@ -169,7 +169,7 @@ public class 国家
 public class 岛屿
 {
     public string 岛屿名称;//自动生成
-    public int 岛屿类型;//1小2中3大 广袤（小）丰饶（中）肥沃（大）
+    public int 岛屿类型;//0大1中2小3野 广袤（小）丰饶（中）肥沃（大）
     public string 坐标;//xxxx 根据国家地图的编号确定
     public int 所属国家;//玩家为-1
     public string 所属岛屿;//大中岛不用

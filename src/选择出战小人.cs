@@ -83,8 +83,7 @@ public class 选择出战小人:Fun{
     }
 
     public void 生成可选出战小人(小人 r){
-        GameObject g=Instantiate(可选出战小人预制体,可选出战小人容器);
-        Transform t=g.transform;
+        Transform t=Instantiate(可选出战小人预制体,可选出战小人容器).transform;
         t.Find("血条").GetComponent<Slider>().minValue=0;
         t.Find("血条").GetComponent<Slider>().maxValue=r.血量;
         t.Find("血条").GetComponent<Slider>().value=r.当前血量;
